@@ -604,6 +604,7 @@ public class Gameplay : MonoBehaviour {
 	}
 	public void rateus()
 	{
+		Application.OpenURL("market://details?id=" + Application.bundleIdentifier);   //opens the store page
 		}
 
 
