@@ -41,6 +41,8 @@ static class Program {
 		LevelScene scene = LevelScene.current;
 		MethodInfo button = typeof(Gameplay).GetMethod(command, BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly, Type.EmptyTypes);
 		int civilian = -1;
+		bool hit = command == "hit" && (value == "enemy"
+			|| value.StartsWith("civilian ") && int.TryParse(value.Substring(9), out civilian) && civilian >= 0 && civilian < 4);
 		if (command == "level" && value != "") {
 			MadLevel.LoadLevelByName(value);
 		}
@@ -49,8 +51,7 @@ static class Program {
 				Host.Frame(FrameSeconds);
 			}
 		}
-		else if (!(command is "park" or "road" || button != null && value == ""
-				|| command == "hit" && (value == "enemy" || value.StartsWith("civilian ") && int.TryParse(value.Substring(9), out civilian) && civilian >= 0 && civilian < 4))) {
+		else if (!(hit || command is "park" or "road" || button != null && value == "")) {
 			return false;
 		}
 		else if (scene == null) {
@@ -62,7 +63,7 @@ static class Program {
 		else if (command == "road") {
 			scene.PutWheelsOn(scene.road);
 		}
-		else if (command == "hit" && !scene.Hit(civilian < 0 ? scene.enemy : scene.civilians[civilian])) {
+		else if (hit && !scene.Hit(civilian < 0 ? scene.enemy : scene.civilians[civilian])) {
 			Console.WriteLine(value + " is not shown.");
 		}
 		else if (button != null) {

@@ -105,10 +105,9 @@ namespace UnityEngine {
 
 		/// <summary>Turns to face the target.</summary>
 		public void LookAt(Transform target) {
-			Vector3 toTarget = target.position - position;
-			float distance = toTarget.magnitude;
+			float distance = Vector3.Distance(target.position, position);
 			if (distance > 0) {
-				forward = toTarget * (1 / distance);
+				forward = (target.position - position) * (1 / distance);
 			}
 		}
 	}
