@@ -140,8 +140,8 @@ public class Gameplay : MonoBehaviour {
 			}
 			AdsTrig = true;
 		}
-		// Score text is re-read from PlayerPrefs every frame, so the award written below shows up
-		// without another call.
+		// Score text is re-read from PlayerPrefs every frame, so the award written by successwind
+		// shows up without another call.
 		totalscore = PlayerPrefs.GetInt("Totalscore");
 		txtscore.text = totalscore.ToString();
 		successScore.text = totalscore.ToString();
@@ -471,42 +471,12 @@ public class Gameplay : MonoBehaviour {
 				ValueAssign =false;
 			}
 		}
-		// The flag is cleared at the end of this block, so the score is added once per completion.
+		// The flag is cleared at the end of this block, so successwind is started once per completion.
 		if(levelComplete == true)
 		{
 			stoptimer = true;
-			MarkLevelCompleted();
 
 			StartCoroutine(successwind());
-			
-			// Award depends on seconds left, checked from the highest band down. For example, 135
-			// left gives 1500, 100 gives 1200, and 70 or less gives 800.
-			if(myTimer>130)
-			{
-				totalscore = PlayerPrefs.GetInt ("Totalscore");
-				PlayerPrefs.SetInt ("Totalscore", totalscore + 1500);
-			}
-			else if(myTimer>110)
-			{
-				
-				int totalscore = PlayerPrefs.GetInt ("Totalscore");
-				PlayerPrefs.SetInt ("Totalscore", totalscore + 1300);
-			}
-			else if(myTimer >90)
-			{
-				int totalscore = PlayerPrefs.GetInt ("Totalscore");
-				PlayerPrefs.SetInt ("Totalscore", totalscore + 1200);
-			}
-			else if(myTimer>70)
-			{
-				int totalscore = PlayerPrefs.GetInt ("Totalscore");
-				PlayerPrefs.SetInt ("Totalscore", totalscore + 1000);
-			}
-			else
-			{
-				int totalscore = PlayerPrefs.GetInt ("Totalscore");
-				PlayerPrefs.SetInt ("Totalscore", totalscore + 800);
-			}
 			
 			levelComplete = false;
 		}
@@ -613,8 +583,8 @@ public class Gameplay : MonoBehaviour {
 	
 
 	/// <summary>
-	/// Stops the countdown, then shows success after two seconds unless the fail canvas is already
-	/// up.
+	/// Stops the countdown, then after two seconds, unless the fail canvas is already up, shows
+	/// success, records the completion and adds the award.
 	/// </summary>
 	IEnumerator successwind()
 	{
@@ -623,8 +593,37 @@ public class Gameplay : MonoBehaviour {
 		if(failed.enabled==false)
 		{
 			success.enabled = true;
+			MarkLevelCompleted();
+			
+			// Award depends on seconds left, checked from the highest band down. For example, 135
+			// left gives 1500, 100 gives 1200, and 70 or less gives 800.
+			if(myTimer>130)
+			{
+				totalscore = PlayerPrefs.GetInt ("Totalscore");
+				PlayerPrefs.SetInt ("Totalscore", totalscore + 1500);
 			}
-		MarkLevelCompleted();
+			else if(myTimer>110)
+			{
+			
+				int totalscore = PlayerPrefs.GetInt ("Totalscore");
+				PlayerPrefs.SetInt ("Totalscore", totalscore + 1300);
+			}
+			else if(myTimer >90)
+			{
+				int totalscore = PlayerPrefs.GetInt ("Totalscore");
+				PlayerPrefs.SetInt ("Totalscore", totalscore + 1200);
+			}
+			else if(myTimer>70)
+			{
+				int totalscore = PlayerPrefs.GetInt ("Totalscore");
+				PlayerPrefs.SetInt ("Totalscore", totalscore + 1000);
+			}
+			else
+			{
+				int totalscore = PlayerPrefs.GetInt ("Totalscore");
+				PlayerPrefs.SetInt ("Totalscore", totalscore + 800);
+			}
+			}
 		}							//level compleated after success window
 
 

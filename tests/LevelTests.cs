@@ -105,11 +105,11 @@ public class LevelTests {
 		Park(level);
 		Assert.Equal(new[] { 0 }, Shown(level.drops));
 		Assert.Empty(Shown(level.spots));
-		Assert.True(MadLevelProfile.IsCompleted("Level 1"));
 		Wait(1.9f);
-		Assert.False(level.gameplay.success.enabled);
+		Assert.False(level.gameplay.success.enabled || MadLevelProfile.IsCompleted("Level 1"));
 		Wait(0.1f);
 		Assert.True(level.gameplay.success.enabled);
+		Assert.True(MadLevelProfile.IsCompleted("Level 1"));
 		Wait(5);
 		Assert.Equal(1500, PlayerPrefs.GetInt("Totalscore"));
 		Assert.Equal("1500", level.gameplay.successScore.text);
@@ -128,6 +128,17 @@ public class LevelTests {
 		Wait(2);
 		Assert.True(level.gameplay.success.enabled);
 		Assert.True(MadLevelProfile.IsCompleted("Level 5"));
+
+		// A collision in the two seconds before success fails the level: no completion, no award.
+		level = Open("Level 1");
+		Park(level);
+		Wait(6);
+		Park(level);
+		level.Hit(level.enemy);
+		Wait(3);
+		Assert.True(level.gameplay.failed.enabled);
+		Assert.False(level.gameplay.success.enabled || MadLevelProfile.IsCompleted("Level 1"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Totalscore"));
 	}
 
 	[Fact]
@@ -137,7 +148,7 @@ public class LevelTests {
 			int before = PlayerPrefs.GetInt("Totalscore");
 			level.gameplay.myTimer = secondsLeft;
 			Gameplay.levelComplete = true;
-			Frames(1);
+			Wait(2.1f);
 			Assert.Equal(before + award, PlayerPrefs.GetInt("Totalscore"));
 		}
 	}
